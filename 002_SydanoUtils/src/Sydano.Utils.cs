@@ -1,0 +1,14 @@
+namespace Sydano.Utils
+{
+    /// <summary>
+    /// T is constrained to reference types, so implementations can return null.
+    /// </summary>
+    public interface ISydanoVariablesSerializer<T> where T : class
+	{
+		string Serialize(T type);
+
+		string SerializeCompact(T type);
+
+		T Deserialize(string str);
+	}
+}
