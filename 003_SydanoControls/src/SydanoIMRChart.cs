@@ -47,6 +47,14 @@ namespace Sydano.Controls
         /// 是否显示Y轴的数值
         /// </summary>
         public bool ShowValuesOfYAxis { get => mShowYAxisValue; set => mShowYAxisValue = value; }
+
+        public SydanoIMRChart()
+        {
+            InitializeComponent();
+            mFont = new Font("Courier New", 9F);
+            mBrushText_ForeColor = new SolidBrush(ForeColor);
+            mBrushCircle_ForeColor = new SolidBrush(ForeColor);
+        }
         /// <summary>
         /// Y轴的分辨率系数，保持绘制出来的数据的Y轴高度在分辨率的1/YResolutionFactor之内，且稍微比控制线高一点点
         /// 比如：X轴共用100个数据点时对应的数据范围为[10,50]，YResolutionFactor的默认值为1.05，可以预留出5%的高度，这样绘制时，最高点对应的Y轴坐标将低于Y轴高度的5%

@@ -51,6 +51,9 @@ namespace Sydano.Controls
         // Define if it should record DEBUG messages
         public bool DoNotRecordDebugMsg { get; set; }
 
+        // Text written at the top of each log file the box opens
+        public string HeaderAppendToNewOpenedFile { get; set; } = "";
+
         #endregion
 
         #region Methods
@@ -149,6 +152,8 @@ namespace Sydano.Controls
         {
             Dock = DockStyle.Fill;
             logFile = new SydanoFileLogger(LogFilePath, "Log");
+            if (!string.IsNullOrEmpty(HeaderAppendToNewOpenedFile))
+                logFile.LogInfo(HeaderAppendToNewOpenedFile);
         }
 
         #endregion

@@ -41,7 +41,7 @@ namespace SerialTools
                                 Match m = PortNumberRegex.Match(friendlyName);
                                 if (m.Success)
                                 {
-                                    result.Add(m.Groups["Num"].Value);
+                                    result.Add(m.Value);
                                 }
                             }
                         }

@@ -22,6 +22,18 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
         public FormMain()
         {
             InitializeComponent();
+
+            _appConfig = ConfigManager.Default;
+            _userControlsInputs = new List<UserControlSignal>();
+            _userControlsOutputs = new List<UserControlSignal>();
+            _appMutexLocker = new SingleInstance();
+
+            Load += FormLoad_Handler;
+            FormClosing += FormClosing_Handler;
+
+            SydanoLogger.DebugLogged += LogDebugOnUi;
+            SydanoLogger.InfoLogged += LogInfoOnUi;
+            SydanoLogger.ErrorLogged += LogErrorOnUi;
         }
 
         private readonly AppConfig _appConfig;
@@ -599,7 +611,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
 
         private void LogInfoOnUi(string message)
         {
-            loggingBotton_Main.Log(message, SydanoLoggingBox.LogLevel.Information);
+            loggingBotton_Main.Log(message, SydanoLoggingBox.LogLevel.Info);
         }
 
         #endregion
