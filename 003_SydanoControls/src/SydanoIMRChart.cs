@@ -148,7 +148,7 @@ namespace Sydano.Controls
             int fromX = mPenSize * 3;
             int fromY = mPenSize;
 
-            int width = control.Width - mPenSize * 3 - mPenSize * 4;
+            int width = control.Width - mPenSize * 3 - mPenSize * 40;
             int height = control.Height - mPenSize - mPenSize;
             e.Graphics.DrawRectangle(Pens.Black, fromX, fromY, width, height);
 
@@ -242,7 +242,7 @@ namespace Sydano.Controls
             int fromX = mPenSize * 3;
             int fromY = mPenSize;
 
-            int width = control.Width - mPenSize * 3 - mPenSize * 4;
+            int width = control.Width - mPenSize * 3 - mPenSize * 40;
             int height = control.Height - mPenSize - mPenSize;
             e.Graphics.DrawRectangle(Pens.Black, fromX, fromY, width, height);
 
@@ -383,7 +383,7 @@ namespace Sydano.Controls
             panelMRValues.Name = "panelMRValues";
             panelMRValues.Size = new System.Drawing.Size(789, 225);
             panelMRValues.TabIndex = 0;
-            panelMRValues.Paint += this.panel1_Paint;
+            panelMRValues.Paint += this.panel2_Paint;
             // 
             // panelOriginalValues
             // 
@@ -392,7 +392,7 @@ namespace Sydano.Controls
             panelOriginalValues.Name = "panel2";
             panelOriginalValues.Size = new System.Drawing.Size(789, 225);
             panelOriginalValues.TabIndex = 1;
-            panelOriginalValues.Paint += this.panel2_Paint;
+            panelOriginalValues.Paint += this.panel1_Paint;
             // 
             // labelYAxisForOriginValues
             // 
