@@ -34,7 +34,7 @@ namespace Sydano.Logger
             _folder = Path.GetFullPath(string.IsNullOrEmpty(_folder) ? "." : _folder);
             Directory.CreateDirectory(_folder);
             FilePath = Path.Combine(_folder, $"{_prefix}_{DateTime.Now:yyyy-MM-dd}{_extension}");
-            _writer = new StreamWriter(FilePath, true) { AutoFlush = true };
+            _writer = new StreamWriter(new FileStream(FilePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite)) { AutoFlush = true };
         }
 
         public string FilePath { get; }

@@ -54,7 +54,7 @@ namespace Sydano.Tests
         }
 
         [Fact]
-        public void InternetCheckerReportsAReachableHostOnceAndInTheBackground()
+        public async Task InternetCheckerReportsAReachableHostOnceAndInTheBackground()
         {
             // The checked hosts are pointed at this machine.
             var hosts = (string[])typeof(SydanoInternetChecker).GetField("Hosts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -62,7 +62,7 @@ namespace Sydano.Tests
             for (var i = 0; i < hosts.Length; i++) hosts[i] = "127.0.0.1";
             try
             {
-                Assert.True(SydanoInternetChecker.CheckInternetConnectionAsync().Result);
+                Assert.True(await SydanoInternetChecker.CheckInternetConnectionAsync());
                 var checker = new SydanoInternetChecker();
                 var changed = new ManualResetEventSlim();
                 checker.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(SydanoInternetChecker.ConnectedToInternet)) changed.Set(); };
@@ -77,41 +77,41 @@ namespace Sydano.Tests
         }
 
         [Fact]
-        public void TaskHelperLogsFaultsOnly()
+        public async Task TaskHelperLogsFaultsOnly()
         {
             var log = new List<string>();
             var faulted = Task.Run(() => throw new InvalidOperationException("broken")).LogOnException(log.Add, true);
             var fine = Task.Run(() => { }).LogOnException(log.Add).IgnoreExceptions();
-            Assert.Throws<AggregateException>(() => faulted.Wait());
-            fine.Wait();
+            await Assert.ThrowsAsync<InvalidOperationException>(() => faulted);
+            await fine;
             Thread.Sleep(100);
             Assert.Single(log);
             Assert.Contains("broken", log[0]);
         }
 
         [Fact]
-        public void UpdateServiceComparesThePublishedVersionAndLogsFailures()
+        public async Task UpdateServiceComparesThePublishedVersionAndLogsFailures()
         {
             var file = Path.Combine(Helpers.NewFolder(), "update.xml");
             File.WriteAllText(file, Model("1.2.10").ToString());
             var log = new List<string>();
             var service = new SydanoUpdateService(new Uri(file).AbsoluteUri, log.Add);
 
-            var newer = service.CheckUpdate(new Version(1, 2, 9)).Result;
+            var newer = await service.CheckUpdate(new Version(1, 2, 9));
             Assert.True(newer.Item1);
             Assert.Equal("setup.zip", newer.Item2.ProductLocation);
-            Assert.False(service.CheckUpdate(new Version(1, 2, 10)).Result.Item1);
+            Assert.False((await service.CheckUpdate(new Version(1, 2, 10))).Item1);
 
-            Assert.Null(new SydanoUpdateService(new Uri(file + ".missing").AbsoluteUri, log.Add).CheckUpdate(new Version(1, 0)).Result);
+            Assert.Null(await new SydanoUpdateService(new Uri(file + ".missing").AbsoluteUri, log.Add).CheckUpdate(new Version(1, 0)));
             Assert.Contains(log, line => line.StartsWith("SydanoUpdateService -- "));
         }
 
         [Fact]
-        public void WorkShiftTriggerRunsTheJobOnlyInsideItsWindow()
+        public async Task WorkShiftTriggerRunsTheJobOnlyInsideItsWindow()
         {
             var runs = 0;
             var inside = new SydanoWorkShiftTrigger { InvokeStartMoment = DateTime.Now.AddSeconds(-1), PollingDelay = TimeSpan.FromSeconds(3), StartupDelay = TimeSpan.Zero };
-            Assert.True(inside.ScheduleJob(() => runs++).Wait(5000));
+            await inside.ScheduleJob(() => runs++);
             Assert.Equal(1, runs);
 
             using (var cancel = new CancellationTokenSource())
@@ -126,7 +126,7 @@ namespace Sydano.Tests
 #pragma warning restore CS0612
                 var job = outside.ScheduleJob(() => runs++);
                 cancel.CancelAfter(500);
-                Assert.True(job.Wait(5000));
+                await job;
                 Assert.Equal(1, runs);
             }
         }
