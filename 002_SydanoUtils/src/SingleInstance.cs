@@ -14,7 +14,7 @@ namespace Sydano.Utils
 
         public void LockSingleInstance()
         {
-            var name = Assembly.GetEntryAssembly()?.GetName().Name ?? "Sydano";
+            var name = Assembly.GetEntryAssembly().GetName().Name;
             _lockFile = new FileStream(Path.Combine(Path.GetTempPath(), name + ".instance.lock"),
                 FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
             try
