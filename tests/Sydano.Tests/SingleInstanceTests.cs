@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using Xunit;
 
 namespace Sydano.Tests
@@ -22,7 +21,13 @@ namespace Sydano.Tests
 
             using (var first = Process.Start(start))
             {
-                Thread.Sleep(5000);
+                // The first copy takes the lock before its window shows.
+                Helpers.WaitFor(() =>
+                {
+                    var search = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"IOBoard Vision v\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                    search.WaitForExit();
+                    return search.ExitCode == 0;
+                }, 30000);
                 using (var second = Process.Start(start))
                 {
                     Assert.True(second.WaitForExit(20000));
