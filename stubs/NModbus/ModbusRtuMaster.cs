@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.IO.Ports;
+using System.Linq;
 using System.Threading;
 
 namespace NModbus
@@ -85,7 +86,7 @@ namespace NModbus
                     _port.DiscardInBuffer();
                     _port.Write(frame, 0, frame.Length);
                     var reply = ReadReply(unit, function, replyLength);
-                    if (function == 6 && !Same(reply, frame))
+                    if (function == 6 && !reply.SequenceEqual(frame))
                     {
                         throw new IOException("Write echo does not match the request");
                     }
@@ -142,15 +143,6 @@ namespace NModbus
             {
                 throw new IOException("Bad CRC in reply");
             }
-        }
-
-        private static bool Same(byte[] a, byte[] b)
-        {
-            for (var i = 0; i < a.Length; i++)
-            {
-                if (a[i] != b[i]) return false;
-            }
-            return a.Length == b.Length;
         }
 
         private static byte[] WithCrc(byte[] data)

@@ -81,8 +81,9 @@ namespace Sydano.Tests
                 for (var x = 0; x < picture.Width; x++)
                     for (var y = 0; y < picture.Height; y++)
                         colours.Add(picture.GetPixel(x, y));
-                Assert.Contains(Color.Red.ToArgb(), colours.ConvertAll(colour => colour.ToArgb()));
-                Assert.Contains(Color.Green.ToArgb(), colours.ConvertAll(colour => colour.ToArgb()));
+                var argb = colours.ConvertAll(colour => colour.ToArgb());
+                Assert.Contains(Color.Red.ToArgb(), argb);
+                Assert.Contains(Color.Green.ToArgb(), argb);
                 Assert.Contains(colours, colour => colour.B > 200 && colour.R < 100 && colour.G < 100);
             }
             form.Close();
