@@ -65,9 +65,8 @@ namespace Sydano.Utils
                 throw new ArgumentNullException("callback is null");
             }
 
-            // Window is from start to start + PollingDelay − 1 s; with a 1 s delay it is empty and
-            // the job never runs.
-            InvokeStopMoment = InvokeStartMoment + PollingDelay - TimeSpan.FromSeconds(1);
+            // Window is from start to start + PollingDelay + 1 s, so one poll always lands in it.
+            InvokeStopMoment = InvokeStartMoment + PollingDelay + TimeSpan.FromSeconds(1);
             Task.Factory.StartNew(() =>
             {
                 Thread.Sleep(StartupDelay);
@@ -100,7 +99,7 @@ namespace Sydano.Utils
 
             // Set on every call, so later changes to start or delay apply only at the next
             // schedule.
-            InvokeStopMoment = InvokeStartMoment + PollingDelay - TimeSpan.FromSeconds(1);
+            InvokeStopMoment = InvokeStartMoment + PollingDelay + TimeSpan.FromSeconds(1);
             return Task.Factory.StartNew(() =>
             {
                 Thread.Sleep(StartupDelay);

@@ -161,8 +161,18 @@ namespace Sydano.Tests
             var dialog = Download(firmware);
             _window.WaitForLog("下载完成 - 成功");
             Assert.True(_window.Board.Printed("received: EnterBootLoader"));
-            Assert.Contains("File download complete", _window.LogText.Text);
+            Assert.Contains("Serial port: COM7", _window.LogText.Text);
             Helpers.WaitFor(() => dialog.IsDisposed || !dialog.Visible);
+
+            var newPort = Path.Combine(_window.Board.Folder, "COM9");
+            dialog = Download(firmware);
+            System.Threading.Thread.Sleep(800);
+            File.Create(newPort).Dispose();
+            _window.WaitForLog("捕捉到新端口 - COM9");
+            _window.WaitForLog("Serial port: COM9");
+            Helpers.WaitFor(() => dialog.IsDisposed || !dialog.Visible);
+            System.Threading.Thread.Sleep(2000);
+            File.Delete(newPort);
 
             dialog = Download(null);
             _window.WaitForLog("下载失败");

@@ -113,6 +113,9 @@ namespace Sydano.Tests
             var inside = new SydanoWorkShiftTrigger { InvokeStartMoment = DateTime.Now.AddSeconds(-1), PollingDelay = TimeSpan.FromSeconds(3), StartupDelay = TimeSpan.Zero };
             await inside.ScheduleJob(() => runs++);
             Assert.Equal(1, runs);
+            var defaults = new SydanoWorkShiftTrigger().ScheduleJob(() => runs++);
+            Assert.Same(defaults, await Task.WhenAny(defaults, Task.Delay(3000)));
+            Assert.Equal(2, runs);
 
             using (var cancel = new CancellationTokenSource())
             {
@@ -127,7 +130,7 @@ namespace Sydano.Tests
                 var job = outside.ScheduleJob(() => runs++);
                 cancel.CancelAfter(500);
                 await job;
-                Assert.Equal(1, runs);
+                Assert.Equal(2, runs);
             }
         }
 

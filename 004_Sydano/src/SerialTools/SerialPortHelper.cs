@@ -15,7 +15,7 @@ namespace SerialTools
             {
                 return null;
             }
-            return m.Groups["Num"].Value;
+            return m.Value;
         }
 
         public static string[] GetSerialPortNames(bool fullFriendName = false)

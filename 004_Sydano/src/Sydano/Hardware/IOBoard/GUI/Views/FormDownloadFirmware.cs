@@ -109,7 +109,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
                     {
                         viaNewPort = true;
 
-                        port = ((ManagementBaseObject)ee.NewEvent["TargetInstance"])["Name"].ToString();
+                        port = SerialPortHelper.ExtractPortName(((ManagementBaseObject)ee.NewEvent["TargetInstance"])["Name"].ToString());
 
                         SydanoLogger.LogInfo.Invoke("捕捉到新端口 - " + port);
                         LaunchFlashTool();
