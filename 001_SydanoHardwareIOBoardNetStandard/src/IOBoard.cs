@@ -98,6 +98,7 @@ namespace Sydano.Hardware.IOBoard.NetStandard {
 
             ushort valueToSet = value ? (ushort) 1 : (ushort) 0;
             m_master.WriteSingleRegister(m_slaveId, (ushort) (m_inputsCount + outputOffset), valueToSet);
+            _outputs[outputOffset] = valueToSet;
         }
 
         public void ToggleOne(ushort outputOffset) {
@@ -108,6 +109,7 @@ namespace Sydano.Hardware.IOBoard.NetStandard {
             ushort currentValue = _outputs[outputOffset];
             ushort valueToSet = (currentValue == 0) ? (ushort) 1 : (ushort) 0;
             m_master.WriteSingleRegister(m_slaveId, (ushort) (m_inputsCount + outputOffset), valueToSet);
+            _outputs[outputOffset] = valueToSet;
         }
 
         public void Dispose() {

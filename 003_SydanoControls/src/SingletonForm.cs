@@ -20,10 +20,10 @@ namespace Sydano.Controls
             }
 
             Load        += OnLoad;
-            FormClosing += OnClose;
+            FormClosed  += OnClose;
         }
 
-        private void OnClose(object sender, FormClosingEventArgs e)
+        private void OnClose(object sender, FormClosedEventArgs e)
         {
             wasOpened[__formName] = false;
         }

@@ -96,6 +96,11 @@ namespace Sydano.Controls
                 mMrValues.Add(mr);
             }
 
+            if (mOriginValues.Count == 0)
+            {
+                return;
+            }
+
             mControlMax = mOriginValues.Max();
             mControlMin = Math.Min(0, mOriginValues.Min());
         }
@@ -170,10 +175,10 @@ namespace Sydano.Controls
             double UCL_x = info.Item2;
             double LCL_x = info.Item3;
 
-            int yValueOfAvg_x = (int)(fromY + height - avg_x * scale);
-            int yValueOfUCL_x = (int)(fromY + height - UCL_x * scale);
-            int yValueOfLCL_x = (int)(fromY + height - LCL_x * scale);
-            int offsetY = 0;//控制图曲线的整体偏移(因为顶部画不下进行的整体下移)
+            int offsetY = (int)(mControlMin * scale);//控制图曲线的整体偏移(有负值时整体上移，使最小值落在底边)
+            int yValueOfAvg_x = (int)(fromY + height - avg_x * scale) + offsetY;
+            int yValueOfUCL_x = (int)(fromY + height - UCL_x * scale) + offsetY;
+            int yValueOfLCL_x = (int)(fromY + height - LCL_x * scale) + offsetY;
             //UCL,LCL,其他数据
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
             e.Graphics.DrawLine(Pens.Green, fromX, yValueOfAvg_x, fromX + width, yValueOfAvg_x);
@@ -222,7 +227,7 @@ namespace Sydano.Controls
                 double maxValue = values.Max();
                 double minValue = values.Min();
                 double yAxisGap = (maxValue - minValue) / mTickValueCountForYAxis;
-                for (int i = 0; i < mTickValueCountForYAxis; i++)
+                for (int i = 0; i <= mTickValueCountForYAxis; i++)
                 {
                     // Draw tick mark for label
                     int y = fromY + height - (int)(maxValue * scale) + (int)(yAxisGap * scale) * i + offsetY;
@@ -252,13 +257,14 @@ namespace Sydano.Controls
                 return;
             }
 
-            double scale = (height - mPenSize) * 1.0 / ((mControlMax - mControlMin) * YResolutionFactor);
+            var info = CreateControlLineInfo();
+
+            //MR图按MR值及其UCL的范围缩放
+            double scale = (height - mPenSize) * 1.0 / (Math.Max(mrValues.Max(), info.Item5) * YResolutionFactor);
             if (double.IsInfinity(scale))
             {
                 scale = (height - mPenSize) * 0.5;
             }
-
-            var info = CreateControlLineInfo();
 
             double avg_mr = info.Item4;
             double UCL_mr = info.Item5;
@@ -314,7 +320,7 @@ namespace Sydano.Controls
                 double maxValue = mrValues.Max();
                 double minValue = mrValues.Min();
                 double yAxisGap = (maxValue - minValue) / mTickValueCountForYAxis;
-                for (int i = 0; i < mTickValueCountForYAxis; i++)
+                for (int i = 0; i <= mTickValueCountForYAxis; i++)
                 {
                     // Draw tick mark for label
                     int y = fromY + height - (int)(maxValue * scale) + (int)(yAxisGap * scale) * i + offsetY;

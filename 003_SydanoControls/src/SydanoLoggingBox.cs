@@ -165,18 +165,22 @@ namespace Sydano.Controls
             // add demo message to queue
             _demoMessages.Enqueue(new Tuple<string, LogLevel>(msg, level));
             // return if task currently running
-            if (isDemoTaskRunning)
-                return;
-            // run demo task
-            isDemoTaskRunning = true;
+            lock (LOCK)
+            {
+                if (isDemoTaskRunning)
+                    return;
+                // run demo task
+                isDemoTaskRunning = true;
+            }
             var task = Task.Factory.StartNew(DemoSender, TaskCreationOptions.LongRunning);
         }
 
         private void DemoSender()
         {
-            while (true)
+            // Ends once the log file is closed or the box is disposed; messages wait until Load has opened the file
+            while (!LogFileClosed && !IsDisposed)
             {
-                if (_demoMessages.TryDequeue(out Tuple<string, LogLevel> message))
+                if (logFile != null && _demoMessages.TryDequeue(out Tuple<string, LogLevel> message))
                 {
                     WriteLog(message.Item1, message.Item2);
                     continue;

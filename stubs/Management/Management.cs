@@ -94,8 +94,8 @@ namespace System.Management
     public delegate void EventArrivedEventHandler(object sender, EventArrivedEventArgs e);
 
     /// <summary>
-    /// Raises EventArrived, with the entity as TargetInstance, when a serial port appears or goes,
-    /// checked every WithinInterval.
+    /// Raises EventArrived, with the entity as TargetInstance, when a serial port appears or, but for
+    /// __InstanceCreationEvent, goes; checked every WithinInterval.
     /// </summary>
     public class ManagementEventWatcher : IDisposable
     {
@@ -119,7 +119,8 @@ namespace System.Management
         private void Check()
         {
             var now = new HashSet<string>(ManagementBaseObject.SerialPortNames());
-            var changed = now.Except(_known).Concat(_known.Except(now)).ToList();
+            var gone = _query.EventClassName == "__InstanceCreationEvent" ? Enumerable.Empty<string>() : _known.Except(now);
+            var changed = now.Except(_known).Concat(gone).ToList();
             _known = now;
             foreach (var port in changed)
             {

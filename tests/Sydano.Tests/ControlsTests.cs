@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Sydano.Controls;
 using Xunit;
@@ -13,6 +16,12 @@ namespace Sydano.Tests
     {
         private class OneAtATimeForm : SingletonForm
         {
+            public bool KeepOpen;
+
+            public OneAtATimeForm()
+            {
+                FormClosing += (s, e) => e.Cancel = KeepOpen;
+            }
         }
 
         [Fact]
@@ -31,12 +40,14 @@ namespace Sydano.Tests
         [Fact]
         public void SingletonFormOpensOnceAtATime()
         {
-            var first = new OneAtATimeForm();
+            var first = new OneAtATimeForm { KeepOpen = true };
             first.Show();
+            first.Close();
             var second = new OneAtATimeForm();
             second.Show();
             Helpers.WaitFor(() => second.IsDisposed || !second.Visible);
             Assert.True(first.Visible);
+            first.KeepOpen = false;
             first.Close();
 
             var third = new OneAtATimeForm();
@@ -73,19 +84,63 @@ namespace Sydano.Tests
             var form = new Form { ClientSize = chart.Size };
             form.Controls.Add(chart);
             form.Show();
-            var panel = Helpers.Field<Panel>(chart, "panelOriginalValues");
+            var xPanel = Helpers.Field<Panel>(chart, "panelOriginalValues");
+            var x = Pixels(xPanel);
+            var argb = x.ConvertAll(pixel => pixel.Colour.ToArgb());
+            Assert.Contains(Color.Red.ToArgb(), argb);
+            Assert.Contains(Color.Green.ToArgb(), argb);
+            // X values 9..15 over a 0-based axis lie in the upper half; the MR values 0..6 span their own axis.
+            var height = xPanel.Height;
+            Assert.All(x.FindAll(IsBlue), pixel => Assert.True(pixel.Y < height / 2));
+            var layout = (TableLayoutPanel)chart.Controls[0];
+            Assert.Equal(layout.GetRow(xPanel), layout.GetRow(layout.Controls.OfType<Label>().Single(label => label.Text == "X值")));
+            var mr = Pixels(Helpers.Field<Panel>(chart, "panelMRValues")).FindAll(IsBlue);
+            Assert.Contains(mr, pixel => pixel.Y < height / 2);
+            Assert.Contains(mr, pixel => pixel.Y > height - 10);
+
+            // Negative values: the axis starts at the smallest, so the mean 0.5 lies mid-panel.
+            chart.SetDataPoints(new List<double> { -4, 2, -1, 5 });
+            var mean = Pixels(xPanel).FindAll(pixel => pixel.Colour.ToArgb() == Color.Green.ToArgb());
+            Assert.NotEmpty(mean);
+            Assert.All(mean, pixel => Assert.InRange(pixel.Y, height / 4, height * 3 / 4));
+
+            chart.SetDataPoints(new List<double>());
+            Assert.Empty(Pixels(xPanel).FindAll(IsBlue));
+            form.Close();
+        }
+
+        private static bool IsBlue((int Y, Color Colour) pixel) => pixel.Colour.B > 200 && pixel.Colour.R < 100 && pixel.Colour.G < 100;
+
+        private static List<(int Y, Color Colour)> Pixels(Panel panel)
+        {
             using (var picture = new Bitmap(panel.Width, panel.Height))
             {
                 panel.DrawToBitmap(picture, new Rectangle(Point.Empty, panel.Size));
-                var colours = new List<Color>();
+                var pixels = new List<(int, Color)>();
                 for (var x = 0; x < picture.Width; x++)
                     for (var y = 0; y < picture.Height; y++)
-                        colours.Add(picture.GetPixel(x, y));
-                var argb = colours.ConvertAll(colour => colour.ToArgb());
-                Assert.Contains(Color.Red.ToArgb(), argb);
-                Assert.Contains(Color.Green.ToArgb(), argb);
-                Assert.Contains(colours, colour => colour.B > 200 && colour.R < 100 && colour.G < 100);
+                        pixels.Add((y, picture.GetPixel(x, y)));
+                return pixels;
             }
+        }
+
+        [Fact]
+        public void LoggingBoxWritesWhatCameBeforeLoadAndStopsOnceItsFileIsClosed()
+        {
+            var folder = Helpers.NewFolder();
+            var box = new SydanoLoggingBox { LogFilePath = folder, MaxLogFilesToKeep = 1 };
+            box.Log("before load");
+            var form = new Form();
+            form.Controls.Add(box);
+            form.Show();
+            Helpers.WaitFor(() => Helpers.Field<RichTextBox>(box, "rText").Text.Contains("before load"));
+
+            box.CloseLogFile();
+            Thread.Sleep(200);
+            // A sender still running would go on deleting the old files.
+            File.WriteAllText(Path.Combine(folder, "Log_2000-01-01.log"), "");
+            Thread.Sleep(1500);
+            Assert.Equal(2, Directory.GetFiles(folder).Length);
             form.Close();
         }
 

@@ -43,6 +43,14 @@ namespace Sydano.Tests
                 board.ToggleOne(1);
                 board.ReadAll();
                 Assert.Equal(new ushort[] { 0, 0 }, board.Outputs);
+
+                // Without a ReadAll between them, each toggle starts from the last value written.
+                board.WriteOne(0, true);
+                board.ToggleOne(0);
+                board.ToggleOne(1);
+                board.ToggleOne(1);
+                board.ReadAll();
+                Assert.Equal(new ushort[] { 0, 0 }, board.Outputs);
             }
         }
 

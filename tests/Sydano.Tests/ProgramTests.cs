@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using IOBoardPresentation;
 using Settings;
@@ -164,18 +165,32 @@ namespace Sydano.Tests
             Assert.Contains("Serial port: COM7", _window.LogText.Text);
             Helpers.WaitFor(() => dialog.IsDisposed || !dialog.Visible);
 
-            var newPort = Path.Combine(_window.Board.Folder, "COM9");
+            // Two new ports at once: the tool runs once, for the first.
+            var log = _window.LogText.Text.Length;
             dialog = Download(firmware);
             System.Threading.Thread.Sleep(800);
-            File.Create(newPort).Dispose();
-            _window.WaitForLog("捕捉到新端口 - COM9");
-            _window.WaitForLog("Serial port: COM9");
+            var newPorts = new[] { "COM9", "COM10" }.Select(port => Path.Combine(_window.Board.Folder, port)).ToList();
+            newPorts.ForEach(port => File.Create(port).Dispose());
+            _window.WaitForLog("捕捉到新端口 - COM");
+            var caught = Regex.Match(_window.LogText.Text.Substring(log), "捕捉到新端口 - (COM\\d+)").Groups[1].Value;
+            _window.WaitForLog("Serial port: " + caught);
             Helpers.WaitFor(() => dialog.IsDisposed || !dialog.Visible);
             System.Threading.Thread.Sleep(2000);
-            File.Delete(newPort);
+            Assert.Single(Regex.Matches(_window.LogText.Text.Substring(log), "Programmer stand-in"));
+            newPorts.ForEach(File.Delete);
 
+            // No file chosen: nothing is sent and the button stays usable.
+            var board = _window.Board.Mark();
             dialog = Download(null);
-            _window.WaitForLog("下载失败");
+            Assert.True(Helpers.Field<Button>(dialog, "btnDownload").Enabled);
+            dialog.Close();
+
+            // A port that is not there: the failure is logged and the button is usable again.
+            log = _window.LogText.Text.Length;
+            dialog = Download(firmware, "COM5");
+            Helpers.WaitFor(() => _window.LogText.Text.Substring(log).Contains("Task faulted"));
+            Helpers.WaitFor(() => Helpers.Field<Button>(dialog, "btnDownload").Enabled);
+            Assert.False(_window.Board.Printed("received: EnterBootLoader", board));
             dialog.Close();
 
             Directory.Delete(Path.Combine(_window.Board.Folder, "lib"), true);
@@ -184,9 +199,9 @@ namespace Sydano.Tests
             dialog.Close();
         }
 
-        private FormDownloadFirmware Download(string firmware)
+        private FormDownloadFirmware Download(string firmware, string port = "COM7")
         {
-            var dialog = new FormDownloadFirmware { Ports = new BindingList<string>(new[] { "COM7" }) };
+            var dialog = new FormDownloadFirmware { Ports = new BindingList<string>(new[] { port }) };
             dialog.Show();
             typeof(FormDownloadFirmware).GetField("FirmwarePath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog, firmware);
             MainWindow.Click(dialog, "btnDownload");

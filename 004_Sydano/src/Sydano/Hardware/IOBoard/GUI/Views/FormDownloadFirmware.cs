@@ -58,6 +58,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
 
                 if (objDialog.ShowDialog() != DialogResult.OK)
                 {
+                    FirmwarePath = null;
                     this.txtFirmwarePath.ResetText();
                     return;
                 }
@@ -82,7 +83,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             btnDownload.Enabled = false;
 
             var port = comboAvailablePorts.Text;
-            if (string.IsNullOrEmpty(port))
+            if (string.IsNullOrEmpty(port) || string.IsNullOrEmpty(FirmwarePath))
             {
                 btnDownload.Enabled = true;
                 return;
@@ -94,7 +95,8 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             {
                 RunFlashWorkflow(port, toolpath);
             })
-            , SydanoLogger.LogError, false);
+            , SydanoLogger.LogError, false)
+                .ContinueWith(t => InvokeHelper.SafeInvoke(this, () => btnDownload.Enabled = true), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private void RunFlashWorkflow(string port,string toolpath)
@@ -103,13 +105,18 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
                 SerialPortHelper.SendCommand(port);
 
                 {
-                    var viaNewPort = false;
-                    var tmp = new ManagementEventWatcher(new WqlEventQuery("__InstanceOperationEvent", new TimeSpan(0, 0, 1), "TargetInstance isa \"Win32_PnPEntity\""));
+                    // The tool runs once: for the first new serial port, or after the wait for the old one
+                    var viaNewPort = 0;
+                    var tmp = new ManagementEventWatcher(new WqlEventQuery("__InstanceCreationEvent", new TimeSpan(0, 0, 1), "TargetInstance isa \"Win32_PnPEntity\""));
                     tmp.EventArrived += (ss, ee) =>
                     {
-                        viaNewPort = true;
+                        var newPort = SerialPortHelper.ExtractPortName(((ManagementBaseObject)ee.NewEvent["TargetInstance"])["Name"].ToString());
+                        if (newPort == null || Interlocked.Exchange(ref viaNewPort, 1) == 1)
+                        {
+                            return;
+                        }
 
-                        port = SerialPortHelper.ExtractPortName(((ManagementBaseObject)ee.NewEvent["TargetInstance"])["Name"].ToString());
+                        port = newPort;
 
                         SydanoLogger.LogInfo.Invoke("捕捉到新端口 - " + port);
                         LaunchFlashTool();
@@ -123,7 +130,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
                     } while (watch.ElapsedMilliseconds <= 2000);
                     watch.Stop();
 
-                    if (!viaNewPort)
+                    if (Interlocked.Exchange(ref viaNewPort, 1) == 0)
                     {
                         SydanoLogger.LogInfo.Invoke("自动检测端口未生效（使用原先端口）：" + port);
                         LaunchFlashTool();

@@ -77,6 +77,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
           t.Value = v;
         }
         OnPeriodValueChanged();
+        SaveChanges();
       }
     }
     
