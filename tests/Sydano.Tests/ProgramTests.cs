@@ -50,7 +50,7 @@ namespace Sydano.Tests
 
         public static void Click(object owner, string button) => Helpers.Field<Button>(owner, button).PerformClick();
 
-        public RichTextBox LogText => Helpers.Field<RichTextBox>(Helpers.Field<SydanoLoggingBox>(Form, "loggingBotton_Main"), "rText");
+        public RichTextBox LogText => Helpers.Field<RichTextBox>(Helpers.Field<SydanoLoggingBox>(Form, "loggingBox_Main"), "rText");
 
         public void WaitForLog(string text) => Helpers.WaitFor(() => LogText.Text.Contains(text));
 
@@ -239,7 +239,7 @@ namespace Sydano.Tests
             var logFile = Path.Combine(_window.Board.Folder, "C:", "Sydano", $"SYDANO_LOG_{DateTime.Now:yyyy-MM-dd}.log");
             Helpers.WaitFor(() => ReadShared(logFile).Contains("[ERROR] a test error"));
 
-            MainWindow.Click(Helpers.Field<SydanoLoggingBox>(_window.Form, "loggingBotton_Main"), "btnClear");
+            MainWindow.Click(Helpers.Field<SydanoLoggingBox>(_window.Form, "loggingBox_Main"), "btnClear");
             Assert.Equal("", text.Text);
         }
 

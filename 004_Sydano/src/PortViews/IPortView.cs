@@ -12,7 +12,7 @@ namespace PortViews
 
 		event EventHandler<PortNameArgs> OpenPortRequested;
 
-		void AddIOStates(Action<ushort> addLine);
+		void AddIOStates(Action<ushort> toggleSignalCallback);
 
 		void ClearIOStates();
 

@@ -20,9 +20,9 @@ namespace Startup2
             WinFormAppExceptionsHelper.CatchAllExceptions();
             WinFormAppExceptionsHelper.Log = SydanoLogger.LogError;
 
-            var formMian = new FormMain();
-            formMian.Tag = new IOBoardPresentation.IOBoardPresenter(formMian);
-            Application.Run(formMian);
+            var formMain = new FormMain();
+            formMain.Tag = new IOBoardPresentation.IOBoardPresenter(formMain);
+            Application.Run(formMain);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             _appConfig = ConfigManager.Default;
             _userControlsInputs = new List<UserControlSignal>();
             _userControlsOutputs = new List<UserControlSignal>();
-            _appMutexLocker = new SingleInstance();
+            _singleInstance = new SingleInstance();
 
             Load += FormLoad_Handler;
             FormClosing += FormClosing_Handler;
@@ -39,7 +39,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
         private readonly AppConfig _appConfig;
         private readonly List<UserControlSignal> _userControlsInputs;
         private readonly List<UserControlSignal> _userControlsOutputs;
-        private readonly SingleInstance _appMutexLocker;
+        private readonly SingleInstance _singleInstance;
 
         #endregion
 
@@ -56,7 +56,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
         public string[] PortNamesWithRemarks { get; set; }        
 
 
-        public void AddIOStates(Action<ushort> ToggleSignalCallback)
+        public void AddIOStates(Action<ushort> toggleSignalCallback)
         {
             InvokeHelper.SafeInvoke(this, () =>
             {
@@ -73,7 +73,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
                     var signal = new UserControlSignal(false, (ushort)i);
                     signal.ToggleSignalEventHandler += (_, args) => SydanoTaskHelper.LogOnException(Task.Run(() =>
                     {
-                        ToggleSignalCallback(args.Index);
+                        toggleSignalCallback(args.Index);
                     }), SydanoLogger.LogError, false);
 
                     _userControlsOutputs.Add(signal);
@@ -144,7 +144,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
         private void Btn_ClosePort_Click(object sender, EventArgs e)
         {
             ClosePortRequested?.Invoke(null, EventArgs.Empty);
-            button1.Visible = true;
+            btn_Firmware.Visible = true;
         }
 
         private void Btn_OpenPort_Click(object sender, EventArgs e)
@@ -155,7 +155,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             OutputsCount = (ushort)numUpDown_Outputs.Value;
 
             OpenPortRequested?.Invoke(null, new PortNameArgs(portName));
-            button1.Visible = false;
+            btn_Firmware.Visible = false;
         }
 
         private void Btn_RefreshPort_Click(object sender, EventArgs e)
@@ -173,7 +173,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
         {
             if (_appConfig.SingleInstance)
             {
-                _appMutexLocker.LockSingleInstance();
+                _singleInstance.LockSingleInstance();
             }
 
             ListPortNames(PortListingStyle.WithoutRemarks);
@@ -226,7 +226,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             }
         }
 
-        private void Button2_Click(object sender, EventArgs e)
+        private void Btn_TestCenter_Click(object sender, EventArgs e)
         {
             using (var form = new FormTestCenter())
             {
@@ -235,7 +235,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             }
         }
 
-        private void Button1_Click(object sender, EventArgs e)
+        private void Btn_Firmware_Click(object sender, EventArgs e)
         {
             ListPortNames(PortListingStyle.WithoutRemarks);
 
@@ -264,25 +264,25 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             var resources = new ComponentResourceManager(typeof(FormMain));
             tableLayout_Main = new TableLayoutPanel();
             flowLayout_Top = new FlowLayoutPanel();
-            lbl_PortList = new Label();
-            numUpDown_Inputs = new NumericUpDown();
             lbl_InputsCount = new Label();
-            numUpDown_Outputs = new NumericUpDown();
+            numUpDown_Inputs = new NumericUpDown();
             lbl_OutputsCount = new Label();
+            numUpDown_Outputs = new NumericUpDown();
+            lbl_PortList = new Label();
             comboBox_PortList = new ComboBox();
             btn_RefreshPort = new Button();
             btn_OpenPort = new Button();
             btn_ClosePort = new Button();
             linkLabel_Link1 = new LinkLabel();
-            button2 = new Button();
-            loggingBotton_Main = new SydanoLoggingBox();
+            btn_TestCenter = new Button();
+            loggingBox_Main = new SydanoLoggingBox();
             tableLayout_Inputs = new TableLayoutPanel();
             lbl_Inputs = new Label();
             flowLayout_Inputs = new FlowLayoutPanel();
             tableLayout_Outputs = new TableLayoutPanel();
             lbl_Outputs = new Label();
             flowLayout_Outputs = new FlowLayoutPanel();
-            button1 = new Button();
+            btn_Firmware = new Button();
             tableLayout_Main.SuspendLayout();
             flowLayout_Top.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)numUpDown_Inputs).BeginInit();
@@ -299,7 +299,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             tableLayout_Main.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
             tableLayout_Main.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 21F));
             tableLayout_Main.Controls.Add(flowLayout_Top, 1, 0);
-            tableLayout_Main.Controls.Add(loggingBotton_Main, 1, 2);
+            tableLayout_Main.Controls.Add(loggingBox_Main, 1, 2);
             tableLayout_Main.Controls.Add(tableLayout_Inputs, 1, 1);
             tableLayout_Main.Controls.Add(tableLayout_Outputs, 2, 1);
             tableLayout_Main.Dock = DockStyle.Fill;
@@ -316,35 +316,35 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             // 
             flowLayout_Top.BorderStyle = BorderStyle.FixedSingle;
             tableLayout_Main.SetColumnSpan(flowLayout_Top, 2);
-            flowLayout_Top.Controls.Add(lbl_PortList);
-            flowLayout_Top.Controls.Add(numUpDown_Inputs);
             flowLayout_Top.Controls.Add(lbl_InputsCount);
-            flowLayout_Top.Controls.Add(numUpDown_Outputs);
+            flowLayout_Top.Controls.Add(numUpDown_Inputs);
             flowLayout_Top.Controls.Add(lbl_OutputsCount);
+            flowLayout_Top.Controls.Add(numUpDown_Outputs);
+            flowLayout_Top.Controls.Add(lbl_PortList);
             flowLayout_Top.Controls.Add(comboBox_PortList);
             flowLayout_Top.Controls.Add(btn_RefreshPort);
             flowLayout_Top.Controls.Add(btn_OpenPort);
             flowLayout_Top.Controls.Add(btn_ClosePort);
             flowLayout_Top.Controls.Add(linkLabel_Link1);
-            flowLayout_Top.Controls.Add(button2);
-            flowLayout_Top.Controls.Add(button1);
+            flowLayout_Top.Controls.Add(btn_TestCenter);
+            flowLayout_Top.Controls.Add(btn_Firmware);
             flowLayout_Top.Dock = DockStyle.Fill;
             flowLayout_Top.Location = new System.Drawing.Point(23, 3);
             flowLayout_Top.Name = "flowLayout_Top";
             flowLayout_Top.Size = new System.Drawing.Size(1006, 84);
             flowLayout_Top.TabIndex = 0;
             // 
-            // lbl_PortList
+            // lbl_InputsCount
             // 
-            lbl_PortList.AutoSize = true;
-            lbl_PortList.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
-            lbl_PortList.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
-            lbl_PortList.Location = new System.Drawing.Point(3, 8);
-            lbl_PortList.Margin = new Padding(3, 8, 3, 0);
-            lbl_PortList.Name = "lbl_PortList";
-            lbl_PortList.Size = new System.Drawing.Size(142, 19);
-            lbl_PortList.TabIndex = 2;
-            lbl_PortList.Text = "Input Channels";
+            lbl_InputsCount.AutoSize = true;
+            lbl_InputsCount.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
+            lbl_InputsCount.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
+            lbl_InputsCount.Location = new System.Drawing.Point(3, 8);
+            lbl_InputsCount.Margin = new Padding(3, 8, 3, 0);
+            lbl_InputsCount.Name = "lbl_InputsCount";
+            lbl_InputsCount.Size = new System.Drawing.Size(142, 19);
+            lbl_InputsCount.TabIndex = 2;
+            lbl_InputsCount.Text = "Input Channels";
             // 
             // numUpDown_Inputs
             // 
@@ -356,17 +356,17 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             numUpDown_Inputs.TabIndex = 1;
             numUpDown_Inputs.Value = new decimal(new int[] { 4, 0, 0, 0 });
             // 
-            // lbl_InputsCount
+            // lbl_OutputsCount
             // 
-            lbl_InputsCount.AutoSize = true;
-            lbl_InputsCount.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
-            lbl_InputsCount.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
-            lbl_InputsCount.Location = new System.Drawing.Point(233, 8);
-            lbl_InputsCount.Margin = new Padding(3, 8, 3, 0);
-            lbl_InputsCount.Name = "lbl_InputsCount";
-            lbl_InputsCount.Size = new System.Drawing.Size(142, 19);
-            lbl_InputsCount.TabIndex = 4;
-            lbl_InputsCount.Text = "Output Channels";
+            lbl_OutputsCount.AutoSize = true;
+            lbl_OutputsCount.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
+            lbl_OutputsCount.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
+            lbl_OutputsCount.Location = new System.Drawing.Point(233, 8);
+            lbl_OutputsCount.Margin = new Padding(3, 8, 3, 0);
+            lbl_OutputsCount.Name = "lbl_OutputsCount";
+            lbl_OutputsCount.Size = new System.Drawing.Size(142, 19);
+            lbl_OutputsCount.TabIndex = 4;
+            lbl_OutputsCount.Text = "Output Channels";
             // 
             // numUpDown_Outputs
             // 
@@ -378,17 +378,17 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             numUpDown_Outputs.TabIndex = 2;
             numUpDown_Outputs.Value = new decimal(new int[] { 2, 0, 0, 0 });
             // 
-            // lbl_OutputsCount
+            // lbl_PortList
             // 
-            lbl_OutputsCount.AutoSize = true;
-            lbl_OutputsCount.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
-            lbl_OutputsCount.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
-            lbl_OutputsCount.Location = new System.Drawing.Point(463, 8);
-            lbl_OutputsCount.Margin = new Padding(3, 8, 3, 0);
-            lbl_OutputsCount.Name = "lbl_OutputsCount";
-            lbl_OutputsCount.Size = new System.Drawing.Size(85, 19);
-            lbl_OutputsCount.TabIndex = 0;
-            lbl_OutputsCount.Text = "Port Name";
+            lbl_PortList.AutoSize = true;
+            lbl_PortList.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
+            lbl_PortList.ForeColor = System.Drawing.Color.FromArgb(224, 224, 224);
+            lbl_PortList.Location = new System.Drawing.Point(463, 8);
+            lbl_PortList.Margin = new Padding(3, 8, 3, 0);
+            lbl_PortList.Name = "lbl_PortList";
+            lbl_PortList.Size = new System.Drawing.Size(85, 19);
+            lbl_PortList.TabIndex = 0;
+            lbl_PortList.Text = "Port Name";
             // 
             // comboBox_PortList
             // 
@@ -447,32 +447,32 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             linkLabel_Link1.Text = "New Versions ☆";
             linkLabel_Link1.LinkClicked += LinkLabelLinkClicked_Handler;
             // 
-            // button2
+            // btn_TestCenter
             // 
-            button2.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
-            button2.Location = new System.Drawing.Point(160, 41);
-            button2.Name = "button2";
-            button2.Size = new System.Drawing.Size(113, 32);
-            button2.TabIndex = 11;
-            button2.Text = "Test Center";
-            button2.UseVisualStyleBackColor = true;
-            button2.Click += Button2_Click;
+            btn_TestCenter.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
+            btn_TestCenter.Location = new System.Drawing.Point(160, 41);
+            btn_TestCenter.Name = "btn_TestCenter";
+            btn_TestCenter.Size = new System.Drawing.Size(113, 32);
+            btn_TestCenter.TabIndex = 11;
+            btn_TestCenter.Text = "Test Center";
+            btn_TestCenter.UseVisualStyleBackColor = true;
+            btn_TestCenter.Click += Btn_TestCenter_Click;
             // 
-            // loggingBotton_Main
+            // loggingBox_Main
             // 
-            loggingBotton_Main.BorderStyle = BorderStyle.FixedSingle;
-            tableLayout_Main.SetColumnSpan(loggingBotton_Main, 2);
-            loggingBotton_Main.Dock = DockStyle.Fill;
-            loggingBotton_Main.DoNotRecordDebugMsg = false;
-            loggingBotton_Main.HeaderAppendToNewOpenedFile = "";
-            loggingBotton_Main.Location = new System.Drawing.Point(25, 388);
-            loggingBotton_Main.LogFilePath = "C:\\Sydano\\SYDANO_LOG.log";
-            loggingBotton_Main.Margin = new Padding(5, 3, 5, 9);
-            loggingBotton_Main.MaxLinesNumber = 1000U;
-            loggingBotton_Main.MaxLogFilesToKeep = 30U;
-            loggingBotton_Main.Name = "loggingBotton_Main";
-            loggingBotton_Main.Size = new System.Drawing.Size(1002, 284);
-            loggingBotton_Main.TabIndex = 3;
+            loggingBox_Main.BorderStyle = BorderStyle.FixedSingle;
+            tableLayout_Main.SetColumnSpan(loggingBox_Main, 2);
+            loggingBox_Main.Dock = DockStyle.Fill;
+            loggingBox_Main.DoNotRecordDebugMsg = false;
+            loggingBox_Main.HeaderAppendToNewOpenedFile = "";
+            loggingBox_Main.Location = new System.Drawing.Point(25, 388);
+            loggingBox_Main.LogFilePath = "C:\\Sydano\\SYDANO_LOG.log";
+            loggingBox_Main.Margin = new Padding(5, 3, 5, 9);
+            loggingBox_Main.MaxLinesNumber = 1000U;
+            loggingBox_Main.MaxLogFilesToKeep = 30U;
+            loggingBox_Main.Name = "loggingBox_Main";
+            loggingBox_Main.Size = new System.Drawing.Size(1002, 284);
+            loggingBox_Main.TabIndex = 3;
             // 
             // tableLayout_Inputs
             // 
@@ -559,16 +559,16 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
             flowLayout_Outputs.Size = new System.Drawing.Size(498, 245);
             flowLayout_Outputs.TabIndex = 3;
             // 
-            // button1
+            // btn_Firmware
             // 
-            button1.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
-            button1.Location = new System.Drawing.Point(279, 41);
-            button1.Name = "button1";
-            button1.Size = new System.Drawing.Size(113, 32);
-            button1.TabIndex = 12;
-            button1.Text = "Firmware";
-            button1.UseVisualStyleBackColor = true;
-            button1.Click += Button1_Click;
+            btn_Firmware.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F);
+            btn_Firmware.Location = new System.Drawing.Point(279, 41);
+            btn_Firmware.Name = "btn_Firmware";
+            btn_Firmware.Size = new System.Drawing.Size(113, 32);
+            btn_Firmware.TabIndex = 12;
+            btn_Firmware.Text = "Firmware";
+            btn_Firmware.UseVisualStyleBackColor = true;
+            btn_Firmware.Click += Btn_Firmware_Click;
             // 
             // FormMain
             // 
@@ -596,22 +596,22 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
 
         private void LogDebugOnUi(string message)
         {
-            loggingBotton_Main.Log(message, SydanoLoggingBox.LogLevel.Debug);
+            loggingBox_Main.Log(message, SydanoLoggingBox.LogLevel.Debug);
         }
 
         private void LogWarnOnUi(string message)
         {
-            loggingBotton_Main.Log(message, SydanoLoggingBox.LogLevel.Warning);
+            loggingBox_Main.Log(message, SydanoLoggingBox.LogLevel.Warning);
         }
 
         private void LogErrorOnUi(string message)
         {
-            loggingBotton_Main.Log(message, SydanoLoggingBox.LogLevel.Error);
+            loggingBox_Main.Log(message, SydanoLoggingBox.LogLevel.Error);
         }
 
         private void LogInfoOnUi(string message)
         {
-            loggingBotton_Main.Log(message, SydanoLoggingBox.LogLevel.Info);
+            loggingBox_Main.Log(message, SydanoLoggingBox.LogLevel.Info);
         }
 
         #endregion
@@ -623,12 +623,12 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
         private IContainer components;
         private TableLayoutPanel tableLayout_Main;
         private FlowLayoutPanel flowLayout_Top;
-        private SydanoLoggingBox loggingBotton_Main;
-        private Label lbl_PortList;
-        private NumericUpDown numUpDown_Inputs;
+        private SydanoLoggingBox loggingBox_Main;
         private Label lbl_InputsCount;
-        private NumericUpDown numUpDown_Outputs;
+        private NumericUpDown numUpDown_Inputs;
         private Label lbl_OutputsCount;
+        private NumericUpDown numUpDown_Outputs;
+        private Label lbl_PortList;
         private ComboBox comboBox_PortList;
         private Button btn_RefreshPort;
         private Button btn_OpenPort;
@@ -640,8 +640,8 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
         private FlowLayoutPanel flowLayout_Outputs;
         private LinkLabel linkLabel_Link1;
         private Button btn_ClosePort;
-        private Button button2;
-        private Button button1;
+        private Button btn_TestCenter;
+        private Button btn_Firmware;
 
         #endregion
     }

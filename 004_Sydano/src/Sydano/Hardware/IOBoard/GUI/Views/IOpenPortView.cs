@@ -40,8 +40,8 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
 		#region Methods
 
 		void ClearIOStates();
-		void AddIOStates(System.Action<ushort> incidenceCount);
-		void DisableOpenPortButton(bool flag);
+		void AddIOStates(System.Action<ushort> toggleSignalCallback);
+		void DisableOpenPortButton(bool disable);
 		/// <summary>
 		/// Refresh the IO states within this control
 		/// </summary>
