@@ -140,7 +140,7 @@ namespace Sydano.Tests
             using (var center = new FormTestCenter())
             {
                 center.Show();
-                Helpers.Field<TrackBar>(center, "trackBarFrequency").Value = 200;
+                Helpers.Field<TrackBar>(center, "trackBarPeriod").Value = 200;
                 center.GetType().GetMethod("SaveChanges", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(center, null);
                 Helpers.Field<CheckBox>(center, "checkBoxCyclicRefresh").Checked = true;
                 Helpers.WaitFor(() => _window.Board.Printed("written: register 7", mark));

@@ -26,9 +26,9 @@ namespace IOBoardPresentation
 
     private CancellationTokenSource cancellationTokenSource;
 
-    public IOBoardPresenter(IPortView e)
+    public IOBoardPresenter(IPortView view)
     {
-      view = e;
+      this.view = view;
       
       view.ListPortNamesRequested += this.OnListPortNamesRequested;
       view.OpenPortRequested += this.OnOpenPortRequested;
@@ -50,16 +50,16 @@ namespace IOBoardPresentation
     }
     
     
-    private void OnClosePortRequested(object e, EventArgs f)
+    private void OnClosePortRequested(object sender, EventArgs e)
     {
       ClosePort();
       SydanoLogger.LogInfo("The port was closed successfully.");
     }
     
     
-    private void OnListPortNamesRequested(object e, PortListingStyleEventArgs f)
+    private void OnListPortNamesRequested(object sender, PortListingStyleEventArgs e)
     {
-      switch (f.ListingStyle)
+      switch (e.ListingStyle)
       {
         case WithRemarks:
           view.PortNamesWithRemarks = SerialPortHelper.GetSerialPortNames(true);
@@ -74,11 +74,11 @@ namespace IOBoardPresentation
       }
     }
 
-    private void OnOpenPortRequested(object e, PortNameArgs f)
+    private void OnOpenPortRequested(object sender, PortNameArgs e)
     {
       view.DisableOpenPortButton(true);
       
-      board = new Sydano.Hardware.IOBoard.NetStandard.DigitalIOBoard(f.PortName,
+      board = new Sydano.Hardware.IOBoard.NetStandard.DigitalIOBoard(e.PortName,
                                                                   view.InputsCount,
                                                                   view.OutputsCount);
 
@@ -97,7 +97,7 @@ namespace IOBoardPresentation
                            {
                              board.Connect();
 
-                             config.PortName = f.PortName;
+                             config.PortName = e.PortName;
                              config.InputChannels = view.InputsCount;
                              config.OutputChannels = view.OutputsCount;
 
@@ -110,7 +110,7 @@ namespace IOBoardPresentation
                              
                              view.AddIOStates(index => board.ToggleOne(index));
 
-                             ushort n = 0;
+                             ushort nextOutput = 0;
                              
                              for (int i = 0; !cancellationTokenSource.Token.IsCancellationRequested; ++i)
                              {
@@ -129,11 +129,11 @@ namespace IOBoardPresentation
                                var period = (int)(RefreshSettings.RefreshIntervalMs / 50.0);
                                if (i % period == 0 && RefreshSettings.ForceRefresh)
                                {
-                                 if (n >= IOStateStore.OutputStates.Count)
-                                   n = 0;
+                                 if (nextOutput >= IOStateStore.OutputStates.Count)
+                                   nextOutput = 0;
 
-                                 board.ToggleOne(n);
-                                 n++;
+                                 board.ToggleOne(nextOutput);
+                                 nextOutput++;
                                }
                              }
                            }), 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using ResourceStrings;
 using Settings;
-using Math = System.Math;
 
 
 
@@ -14,7 +13,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
     private System.ComponentModel.IContainer components;
     private FlowLayoutPanel flowLayoutPanel;
     private CheckBox checkBoxCyclicRefresh;
-    private TrackBar trackBarFrequency;
+    private TrackBar trackBarPeriod;
     private Label labelPeriod;
     
     public FormTestCenter()
@@ -24,31 +23,31 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
       Load += OnFormLoad;
       FormClosing += OnFormClosing;
       
-      trackBarFrequency.TickFrequency = 50;
-      trackBarFrequency.LargeChange = 50;
+      trackBarPeriod.TickFrequency = 50;
+      trackBarPeriod.LargeChange = 50;
     }
     
     
-    private void OnFormLoad(object e, EventArgs f)
+    private void OnFormLoad(object sender, EventArgs e)
     {
-      trackBarFrequency.Value = RefreshSettings.RefreshIntervalMs;
+      trackBarPeriod.Value = RefreshSettings.RefreshIntervalMs;
       OnPeriodValueChanged();
     }
     
     
-    private void OnFormClosing(object e, FormClosingEventArgs f)
+    private void OnFormClosing(object sender, FormClosingEventArgs e)
     {
       RefreshSettings.ForceRefresh = false;
     }
     
     
-    private void OnCyclicRefreshCheckedChanged(object e, EventArgs f)
+    private void OnCyclicRefreshCheckedChanged(object sender, EventArgs e)
     {
       RefreshSettings.ForceRefresh = checkBoxCyclicRefresh.Checked;
     }
     
     
-    private void OnTrackBarMouseUp(object e, MouseEventArgs f)
+    private void OnTrackBarMouseUp(object sender, MouseEventArgs e)
     {
       SaveChanges();
     }
@@ -56,21 +55,21 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
     
     private void OnPeriodValueChanged()
     {
-      labelPeriod.Text = string.Format(StringLookup.YhFRMLdWNG(2118), trackBarFrequency.Value);
+      labelPeriod.Text = string.Format(StringLookup.YhFRMLdWNG(2118), trackBarPeriod.Value);
     }
     
     
     private void SaveChanges()
     {
-      RefreshSettings.RefreshIntervalMs = trackBarFrequency.Value;
+      RefreshSettings.RefreshIntervalMs = trackBarPeriod.Value;
     }
     
     
-    private void OnTrackBarScroll(object e, EventArgs f)
+    private void OnTrackBarScroll(object sender, EventArgs e)
     {
-      if (e is TrackBar t)
+      if (sender is TrackBar t)
       {
-        int v = (int)Math.Round((double)t.Value / 50.0) * 50;
+        int v = (int)Math.Round(t.Value / 50.0) * 50;
         
         if (v != t.Value)
         {
@@ -96,44 +95,44 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
     {
       this.flowLayoutPanel = new System.Windows.Forms.FlowLayoutPanel();
       this.checkBoxCyclicRefresh = new System.Windows.Forms.CheckBox();
-      this.trackBarFrequency = new System.Windows.Forms.TrackBar();
+      this.trackBarPeriod = new System.Windows.Forms.TrackBar();
       this.labelPeriod = new System.Windows.Forms.Label();
       this.flowLayoutPanel.SuspendLayout();
-      ((System.ComponentModel.ISupportInitialize)(this.trackBarFrequency)).BeginInit();
+      ((System.ComponentModel.ISupportInitialize)(this.trackBarPeriod)).BeginInit();
       this.SuspendLayout();
-      // flowLayoutPanel1
+      // flowLayoutPanel
       this.flowLayoutPanel.Controls.Add(this.checkBoxCyclicRefresh);
       this.flowLayoutPanel.Controls.Add(this.labelPeriod);
-      this.flowLayoutPanel.Controls.Add(this.trackBarFrequency);
+      this.flowLayoutPanel.Controls.Add(this.trackBarPeriod);
       this.flowLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
       this.flowLayoutPanel.Location = new System.Drawing.Point(0, 0);
       this.flowLayoutPanel.Margin = new System.Windows.Forms.Padding(5);
-      this.flowLayoutPanel.Name = "flowLayoutPanel1";
+      this.flowLayoutPanel.Name = "flowLayoutPanel";
       this.flowLayoutPanel.Size = new System.Drawing.Size(528, 243);
       this.flowLayoutPanel.TabIndex = 0;
-      // checkBoxCyclyIOReset
+      // checkBoxCyclicRefresh
       this.checkBoxCyclicRefresh.AutoSize = true;
       this.checkBoxCyclicRefresh.Font = new System.Drawing.Font("Arial Unicode MS", 14F);
       this.checkBoxCyclicRefresh.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(224)))), ((int)(((byte)(224)))));
       this.checkBoxCyclicRefresh.Location = new System.Drawing.Point(5, 5);
       this.checkBoxCyclicRefresh.Margin = new System.Windows.Forms.Padding(5);
-      this.checkBoxCyclicRefresh.Name = "checkBoxCyclyIOReset";
+      this.checkBoxCyclicRefresh.Name = "checkBoxCyclicRefresh";
       this.checkBoxCyclicRefresh.Size = new System.Drawing.Size(313, 23);
       this.checkBoxCyclicRefresh.TabIndex = 0;
       this.checkBoxCyclicRefresh.Text = "Perform Cyclic IO State Refreshes";
       this.checkBoxCyclicRefresh.UseVisualStyleBackColor = true;
       this.checkBoxCyclicRefresh.CheckedChanged += this.OnCyclicRefreshCheckedChanged;
-      // trackBarFrequency
-      this.trackBarFrequency.Location = new System.Drawing.Point(5, 38);
-      this.trackBarFrequency.Margin = new System.Windows.Forms.Padding(5);
-      this.trackBarFrequency.Maximum = 1000;
-      this.trackBarFrequency.Minimum = 50;
-      this.trackBarFrequency.Name = "trackBarFrequency";
-      this.trackBarFrequency.Size = new System.Drawing.Size(455, 45);
-      this.trackBarFrequency.TabIndex = 1;
-      this.trackBarFrequency.Value = 500;
-      this.trackBarFrequency.Scroll += this.OnTrackBarScroll;
-      this.trackBarFrequency.MouseUp += this.OnTrackBarMouseUp;
+      // trackBarPeriod
+      this.trackBarPeriod.Location = new System.Drawing.Point(5, 38);
+      this.trackBarPeriod.Margin = new System.Windows.Forms.Padding(5);
+      this.trackBarPeriod.Maximum = 1000;
+      this.trackBarPeriod.Minimum = 50;
+      this.trackBarPeriod.Name = "trackBarPeriod";
+      this.trackBarPeriod.Size = new System.Drawing.Size(455, 45);
+      this.trackBarPeriod.TabIndex = 1;
+      this.trackBarPeriod.Value = 500;
+      this.trackBarPeriod.Scroll += this.OnTrackBarScroll;
+      this.trackBarPeriod.MouseUp += this.OnTrackBarMouseUp;
       // labelPeriod
       this.labelPeriod.AutoSize = true;
       this.flowLayoutPanel.SetFlowBreak(this.labelPeriod, true);
@@ -158,7 +157,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
       this.Text = "Tests";
       this.flowLayoutPanel.ResumeLayout(false);
       this.flowLayoutPanel.PerformLayout();
-      ((System.ComponentModel.ISupportInitialize)(this.trackBarFrequency)).EndInit();
+      ((System.ComponentModel.ISupportInitialize)(this.trackBarPeriod)).EndInit();
       this.ResumeLayout(false);
     }
     #endregion

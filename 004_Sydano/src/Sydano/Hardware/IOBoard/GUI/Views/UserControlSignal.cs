@@ -64,9 +64,9 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
     }
     
     
-    private void OnPictureBoxClick(object e, EventArgs f)
+    private void OnPictureBoxClick(object sender, EventArgs e)
     {
-      ToggleSignalEventHandler?.Invoke(e, new ToggleSignalEventArgs(isInputSignal, signalIndex));
+      ToggleSignalEventHandler?.Invoke(sender, new ToggleSignalEventArgs(isInputSignal, signalIndex));
     }
     
     
@@ -88,7 +88,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
       this.tableLayoutPanel.SuspendLayout();
       ((System.ComponentModel.ISupportInitialize)(this.pictureBoxSignal)).BeginInit();
       this.SuspendLayout();
-      // tableLayoutPanel1
+      // tableLayoutPanel
       this.tableLayoutPanel.ColumnCount = 2;
       this.tableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
       this.tableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
@@ -96,27 +96,27 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
       this.tableLayoutPanel.Controls.Add(this.labelCaption, 0, 0);
       this.tableLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
       this.tableLayoutPanel.Location = new System.Drawing.Point(0, 0);
-      this.tableLayoutPanel.Name = "tableLayoutPanel1";
+      this.tableLayoutPanel.Name = "tableLayoutPanel";
       this.tableLayoutPanel.RowCount = 1;
       this.tableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 50F));
       this.tableLayoutPanel.Size = new System.Drawing.Size(158, 56);
       this.tableLayoutPanel.TabIndex = 0;
-      // pictureBox1
+      // pictureBoxSignal
       this.pictureBoxSignal.Dock = System.Windows.Forms.DockStyle.Fill;
       this.pictureBoxSignal.Image = Sydano.Hardware.IOBoard.GUI.Properties.Resources.signal_invalid;
       this.pictureBoxSignal.Location = new System.Drawing.Point(82, 3);
-      this.pictureBoxSignal.Name = "pictureBox1";
+      this.pictureBoxSignal.Name = "pictureBoxSignal";
       this.pictureBoxSignal.Size = new System.Drawing.Size(73, 50);
       this.pictureBoxSignal.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
       this.pictureBoxSignal.TabIndex = 1;
       this.pictureBoxSignal.TabStop = false;
-      // label1
+      // labelCaption
       this.labelCaption.AutoEllipsis = true;
       this.labelCaption.Dock = System.Windows.Forms.DockStyle.Fill;
       this.labelCaption.Font = new System.Drawing.Font("Arial Unicode MS", 14F);
       this.labelCaption.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(224)))), ((int)(((byte)(224)))));
       this.labelCaption.Location = new System.Drawing.Point(3, 0);
-      this.labelCaption.Name = "label1";
+      this.labelCaption.Name = "labelCaption";
       this.labelCaption.Size = new System.Drawing.Size(73, 56);
       this.labelCaption.TabIndex = 2;
       this.labelCaption.Text = "label1";
