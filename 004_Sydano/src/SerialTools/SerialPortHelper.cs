@@ -18,21 +18,21 @@ namespace SerialTools
             return m.Value;
         }
 
-        public static string[] GetSerialPortNames(bool fullFriendName = false)
+        public static string[] GetSerialPortNames(bool fullFriendlyName = false)
         {
             List<string> result = new List<string>();
             using (var searcher = new ManagementObjectSearcher("Select * from Win32_PnPEntity"))
             {
-                foreach (var biosObject in searcher.Get())
+                foreach (var entity in searcher.Get())
                 {
 
-                    if (biosObject.Properties["Name"].Value != null)
+                    if (entity.Properties["Name"].Value != null)
                     {
-                        string friendlyName = biosObject.Properties["Name"].Value.ToString();
+                        string friendlyName = entity.Properties["Name"].Value.ToString();
 
                         if (friendlyName.Contains("COM") && friendlyName.EndsWith(")"))
                         {
-                            if (fullFriendName)
+                            if (fullFriendlyName)
                             {
                                 result.Add(friendlyName);
                             }
@@ -55,18 +55,18 @@ namespace SerialTools
 
         internal static void SendCommand(string port)
         {
-            using (var _serialPortLowLevel = new SerialPort(port))
+            using (var serialPort = new SerialPort(port))
             {
-                _serialPortLowLevel.BaudRate = 19200;
-                _serialPortLowLevel.Parity = System.IO.Ports.Parity.Even;
-                _serialPortLowLevel.StopBits = System.IO.Ports.StopBits.One;
-                _serialPortLowLevel.DataBits = 8;
-                _serialPortLowLevel.Handshake = System.IO.Ports.Handshake.None;
-                _serialPortLowLevel.RtsEnable = true;
-                _serialPortLowLevel.DtrEnable = true;
-                _serialPortLowLevel.Open();
-                _serialPortLowLevel.WriteLine("EnterBootLoader");
-                _serialPortLowLevel.Close();
+                serialPort.BaudRate = 19200;
+                serialPort.Parity = System.IO.Ports.Parity.Even;
+                serialPort.StopBits = System.IO.Ports.StopBits.One;
+                serialPort.DataBits = 8;
+                serialPort.Handshake = System.IO.Ports.Handshake.None;
+                serialPort.RtsEnable = true;
+                serialPort.DtrEnable = true;
+                serialPort.Open();
+                serialPort.WriteLine("EnterBootLoader");
+                serialPort.Close();
             }
         }
     }

@@ -69,11 +69,11 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
 
         private void btnDownload_Click(object sender, EventArgs e)
         {
-            var toolpath = Path.Combine(new string[] { Environment.CurrentDirectory,
+            var toolpath = Path.Combine(Environment.CurrentDirectory,
                 AppConstants.LibFolder,
                 AppConstants.ToolsFolder,
                 "STM32_Programmer_CLI",
-                "STM32_Programmer_CLI.exe" });
+                "STM32_Programmer_CLI.exe");
 
             if (!File.Exists(toolpath))
             {
@@ -107,10 +107,10 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
                 {
                     // The tool runs once: for the first new serial port, or after the wait for the old one
                     var viaNewPort = 0;
-                    var tmp = new ManagementEventWatcher(new WqlEventQuery("__InstanceCreationEvent", new TimeSpan(0, 0, 1), "TargetInstance isa \"Win32_PnPEntity\""));
-                    tmp.EventArrived += (ss, ee) =>
+                    var watcher = new ManagementEventWatcher(new WqlEventQuery("__InstanceCreationEvent", new TimeSpan(0, 0, 1), "TargetInstance isa \"Win32_PnPEntity\""));
+                    watcher.EventArrived += (sender, e) =>
                     {
-                        var newPort = SerialPortHelper.ExtractPortName(((ManagementBaseObject)ee.NewEvent["TargetInstance"])["Name"].ToString());
+                        var newPort = SerialPortHelper.ExtractPortName(((ManagementBaseObject)e.NewEvent["TargetInstance"])["Name"].ToString());
                         if (newPort == null || Interlocked.Exchange(ref viaNewPort, 1) == 1)
                         {
                             return;
@@ -121,7 +121,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
                         SydanoLogger.LogInfo.Invoke("捕捉到新端口 - " + port);
                         LaunchFlashTool();
                     };
-                    tmp.Start();
+                    watcher.Start();
                     var watch = Stopwatch.StartNew();
                     var spinWait = new SpinWait();
                     do
@@ -135,7 +135,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
                         SydanoLogger.LogInfo.Invoke("自动检测端口未生效（使用原先端口）：" + port);
                         LaunchFlashTool();
                     }
-                    tmp.Dispose();
+                    watcher.Dispose();
                 }
             }
 
