@@ -5,7 +5,7 @@ namespace ResourceStrings
 {
     internal static class StringLookup
     {
-        public static string YhFRMLdWNG(int id)
+        public static string GetString(int id)
         {
             return "{0}";
         }

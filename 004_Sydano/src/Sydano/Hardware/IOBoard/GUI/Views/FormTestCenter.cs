@@ -55,7 +55,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
     
     private void OnPeriodValueChanged()
     {
-      labelPeriod.Text = string.Format(StringLookup.YhFRMLdWNG(2118), trackBarPeriod.Value);
+      labelPeriod.Text = string.Format(StringLookup.GetString(2118), trackBarPeriod.Value);
     }
     
     

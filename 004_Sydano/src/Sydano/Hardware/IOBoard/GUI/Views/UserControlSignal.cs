@@ -32,7 +32,7 @@ namespace Sydano.Hardware.IOBoard.GUI.Views
     {
       isInputSignal = isInput;
       signalIndex = index;
-      caption = isInput ? string.Format(StringLookup.YhFRMLdWNG(2360), index) : string.Format(StringLookup.YhFRMLdWNG(2342), index);
+      caption = isInput ? string.Format(StringLookup.GetString(2360), index) : string.Format(StringLookup.GetString(2342), index);
       labelCaption.Text = caption;
       pictureBoxSignal.Click += OnPictureBoxClick;
     }
