@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-
 namespace Sydano.Controls
 {
     public enum SydanoLedPushButtonValue
