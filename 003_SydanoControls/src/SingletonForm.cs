@@ -10,13 +10,13 @@ namespace Sydano.Controls
     /// </summary>
     public class SingletonForm : Form {
 
-        private readonly String __formName;
+        private readonly String _formName;
 
         public SingletonForm() {
 
-            __formName = this.GetType().Name;
-            if(!wasOpened.ContainsKey(__formName)) {
-                wasOpened[__formName] = false;
+            _formName = this.GetType().Name;
+            if(!wasOpened.ContainsKey(_formName)) {
+                wasOpened[_formName] = false;
             }
 
             Load        += OnLoad;
@@ -25,15 +25,15 @@ namespace Sydano.Controls
 
         private void OnClose(object sender, FormClosedEventArgs e)
         {
-            wasOpened[__formName] = false;
+            wasOpened[_formName] = false;
         }
 
         private void OnLoad(object sender, EventArgs e)
         {
-            if (wasOpened[__formName]) {
+            if (wasOpened[_formName]) {
                 Close();
             }
-            wasOpened[__formName] = true;
+            wasOpened[_formName] = true;
         }
 
         private static readonly Dictionary<String, bool> wasOpened = new Dictionary<String, bool>();

@@ -24,7 +24,7 @@ namespace Sydano.Controls
         private List<double> mMrValues;
         private List<double> mOriginValues;
         private string mFloatingNumberFormat = "F2";
-        private uint mXAxisSkipedCount = 0;//x坐标每个tick间要跳过绘制的坐标个数
+        private uint mXAxisSkippedCount = 0;//x坐标每个tick间要跳过绘制的坐标个数
         private bool mShowYAxisValue = false;
         private double mYResolutionFactor = 1.05;
 
@@ -32,8 +32,8 @@ namespace Sydano.Controls
         private TableLayoutPanel layoutMain;
         private Panel panelMRValues;
         private Panel panelOriginalValues;
-        private Label labelYAxisForOriginValues;
         private Label labelYAxisForMrValues;
+        private Label labelYAxisForOriginValues;
         private Label labelTitle;
         private Label labelXAxis1;
         private Label labelXAxis2;
@@ -42,7 +42,7 @@ namespace Sydano.Controls
         /// 默认为2位数精度
         /// </summary>
         public string FloatingNumberFormat { get => mFloatingNumberFormat; set => mFloatingNumberFormat = value; }
-        public uint SkippedTickMarkCountOfXAxis { get => mXAxisSkipedCount; set => mXAxisSkipedCount = value; }
+        public uint SkippedTickMarkCountOfXAxis { get => mXAxisSkippedCount; set => mXAxisSkippedCount = value; }
         /// <summary>
         /// 是否显示Y轴的数值
         /// </summary>
@@ -146,7 +146,7 @@ namespace Sydano.Controls
             return Tuple.Create(xInfo.Item1, xInfo.Item2, xInfo.Item3, mrInfo.Item1, mrInfo.Item2, mrInfo.Item3);
         }
 
-        private void panel1_Paint(object sender, PaintEventArgs e)
+        private void PanelOriginalValues_Paint(object sender, PaintEventArgs e)
         {
             var control = (Panel)sender;
 
@@ -206,7 +206,7 @@ namespace Sydano.Controls
                     e.Graphics.DrawString($"{values[i].ToString(FloatingNumberFormat)}", mFont, mBrushText_ForeColor, oPoint.X - 12, oPoint.Y - 16);
                 }
 
-                if (i % (long)(mXAxisSkipedCount + 1) == 0)
+                if (i % (long)(mXAxisSkippedCount + 1) == 0)
                 {
                     //X轴坐标上的tick和text的绘制
                     e.Graphics.DrawLine(Pens.Black, oPoint.X, mPenSize + height, oPoint.X, mPenSize + height + 2);
@@ -240,7 +240,7 @@ namespace Sydano.Controls
                 }
             }
         }
-        private void panel2_Paint(object sender, PaintEventArgs e)
+        private void PanelMRValues_Paint(object sender, PaintEventArgs e)
         {
             var control = (Panel)sender;
 
@@ -299,7 +299,7 @@ namespace Sydano.Controls
                     e.Graphics.DrawString($"{mrValues[i].ToString(FloatingNumberFormat)}", mFont, mBrushText_ForeColor, oPoint.X - 12, oPoint.Y - 16);
                 }
 
-                if (i % (long)(mXAxisSkipedCount + 1) == 0)
+                if (i % (long)(mXAxisSkippedCount + 1) == 0)
                 {
                     //X轴坐标上的tick和text的绘制
                     e.Graphics.DrawLine(Pens.Black, oPoint.X, mPenSize + height, oPoint.X, mPenSize + height + 2);
@@ -328,8 +328,8 @@ namespace Sydano.Controls
                     e.Graphics.DrawLine(Pens.Black, fromX - 2, y, fromX, y);
 
                     // Draw Y axis scale text
-                    double aResolution = maxValue - yAxisGap * i;
-                    e.Graphics.DrawString($"{aResolution.ToString(FloatingNumberFormat)}", mFont, mBrushText_ForeColor, 0, y - 8);
+                    double value = maxValue - yAxisGap * i;
+                    e.Graphics.DrawString($"{value.ToString(FloatingNumberFormat)}", mFont, mBrushText_ForeColor, 0, y - 8);
                 }
             }
         }
@@ -348,8 +348,8 @@ namespace Sydano.Controls
             layoutMain = new TableLayoutPanel();
             panelMRValues = new Panel();
             panelOriginalValues = new Panel();
-            labelYAxisForOriginValues = new Label();
             labelYAxisForMrValues = new Label();
+            labelYAxisForOriginValues = new Label();
             labelTitle = new Label();
             labelXAxis2 = new Label();
             labelXAxis1 = new Label();
@@ -366,13 +366,13 @@ namespace Sydano.Controls
             layoutMain.Controls.Add(labelXAxis1, 1, 4);
             layoutMain.Controls.Add(panelMRValues, 1, 1);
             layoutMain.Controls.Add(panelOriginalValues, 1, 3);
-            layoutMain.Controls.Add(labelYAxisForOriginValues, 0, 1);
-            layoutMain.Controls.Add(labelYAxisForMrValues, 0, 3);
+            layoutMain.Controls.Add(labelYAxisForMrValues, 0, 1);
+            layoutMain.Controls.Add(labelYAxisForOriginValues, 0, 3);
             layoutMain.Controls.Add(labelTitle, 1, 0);
             layoutMain.Controls.Add(labelXAxis2, 1, 2);
             layoutMain.Dock = System.Windows.Forms.DockStyle.Fill;
             layoutMain.Location = new System.Drawing.Point(0, 0);
-            layoutMain.Name = "tableLayoutPanel1";
+            layoutMain.Name = "layoutMain";
             layoutMain.RowCount = 5;
             layoutMain.RowStyles.Add(new RowStyle(System.Windows.Forms.SizeType.Absolute, 40F));
             layoutMain.RowStyles.Add(new RowStyle(System.Windows.Forms.SizeType.Percent, 50F));
@@ -389,40 +389,40 @@ namespace Sydano.Controls
             panelMRValues.Name = "panelMRValues";
             panelMRValues.Size = new System.Drawing.Size(789, 225);
             panelMRValues.TabIndex = 0;
-            panelMRValues.Paint += this.panel2_Paint;
+            panelMRValues.Paint += this.PanelMRValues_Paint;
             // 
             // panelOriginalValues
             // 
             panelOriginalValues.Dock = System.Windows.Forms.DockStyle.Fill;
             panelOriginalValues.Location = new System.Drawing.Point(33, 294);
-            panelOriginalValues.Name = "panel2";
+            panelOriginalValues.Name = "panelOriginalValues";
             panelOriginalValues.Size = new System.Drawing.Size(789, 225);
             panelOriginalValues.TabIndex = 1;
-            panelOriginalValues.Paint += this.panel1_Paint;
-            // 
-            // labelYAxisForOriginValues
-            // 
-            labelYAxisForOriginValues.AutoSize = true;
-            labelYAxisForOriginValues.Dock = System.Windows.Forms.DockStyle.Fill;
-            labelYAxisForOriginValues.Font = new Font("Courier New", 10F);
-            labelYAxisForOriginValues.Location = new System.Drawing.Point(3, 40);
-            labelYAxisForOriginValues.Name = "label1";
-            labelYAxisForOriginValues.Size = new System.Drawing.Size(24, 231);
-            labelYAxisForOriginValues.TabIndex = 2;
-            labelYAxisForOriginValues.Text = "MR值";
-            labelYAxisForOriginValues.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            panelOriginalValues.Paint += this.PanelOriginalValues_Paint;
             // 
             // labelYAxisForMrValues
             // 
             labelYAxisForMrValues.AutoSize = true;
             labelYAxisForMrValues.Dock = System.Windows.Forms.DockStyle.Fill;
             labelYAxisForMrValues.Font = new Font("Courier New", 10F);
-            labelYAxisForMrValues.Location = new System.Drawing.Point(3, 291);
-            labelYAxisForMrValues.Name = "label2";
+            labelYAxisForMrValues.Location = new System.Drawing.Point(3, 40);
+            labelYAxisForMrValues.Name = "labelYAxisForMrValues";
             labelYAxisForMrValues.Size = new System.Drawing.Size(24, 231);
-            labelYAxisForMrValues.TabIndex = 3;
-            labelYAxisForMrValues.Text = "X值";
+            labelYAxisForMrValues.TabIndex = 2;
+            labelYAxisForMrValues.Text = "MR值";
             labelYAxisForMrValues.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            // 
+            // labelYAxisForOriginValues
+            // 
+            labelYAxisForOriginValues.AutoSize = true;
+            labelYAxisForOriginValues.Dock = System.Windows.Forms.DockStyle.Fill;
+            labelYAxisForOriginValues.Font = new Font("Courier New", 10F);
+            labelYAxisForOriginValues.Location = new System.Drawing.Point(3, 291);
+            labelYAxisForOriginValues.Name = "labelYAxisForOriginValues";
+            labelYAxisForOriginValues.Size = new System.Drawing.Size(24, 231);
+            labelYAxisForOriginValues.TabIndex = 3;
+            labelYAxisForOriginValues.Text = "X值";
+            labelYAxisForOriginValues.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // labelTitle
             // 
@@ -430,7 +430,7 @@ namespace Sydano.Controls
             labelTitle.Dock = System.Windows.Forms.DockStyle.Fill;
             labelTitle.Font = new Font("Courier New", 16F);
             labelTitle.Location = new System.Drawing.Point(33, 0);
-            labelTitle.Name = "label3";
+            labelTitle.Name = "labelTitle";
             labelTitle.Size = new System.Drawing.Size(789, 40);
             labelTitle.TabIndex = 4;
             labelTitle.Text = "I-MR控制图";

@@ -15,10 +15,10 @@ namespace Sydano.Controls
         #region Fields
 
         private SydanoFileLogger logFile;
-        private volatile bool isDemoTaskRunning;
+        private volatile bool isSenderRunning;
         private SpinWait spinWait;
         private readonly object LOCK = new object();
-        private readonly ConcurrentQueue<Tuple<string, LogLevel>> _demoMessages = new ConcurrentQueue<Tuple<string, LogLevel>>();
+        private readonly ConcurrentQueue<Tuple<string, LogLevel>> _messages = new ConcurrentQueue<Tuple<string, LogLevel>>();
 
         private IContainer components = null;
         private Button btnClear;
@@ -158,29 +158,29 @@ namespace Sydano.Controls
 
         #endregion
 
-        #region From Demo
+        #region Message Queue
 
         public void LogToQueue(string msg, LogLevel level = LogLevel.Info)
         {
-            // add demo message to queue
-            _demoMessages.Enqueue(new Tuple<string, LogLevel>(msg, level));
+            // add message to queue
+            _messages.Enqueue(new Tuple<string, LogLevel>(msg, level));
             // return if task currently running
             lock (LOCK)
             {
-                if (isDemoTaskRunning)
+                if (isSenderRunning)
                     return;
-                // run demo task
-                isDemoTaskRunning = true;
+                // run the sender
+                isSenderRunning = true;
             }
-            var task = Task.Factory.StartNew(DemoSender, TaskCreationOptions.LongRunning);
+            Task.Factory.StartNew(SendQueuedMessages, TaskCreationOptions.LongRunning);
         }
 
-        private void DemoSender()
+        private void SendQueuedMessages()
         {
             // Ends once the log file is closed or the box is disposed; messages wait until Load has opened the file
             while (!LogFileClosed && !IsDisposed)
             {
-                if (logFile != null && _demoMessages.TryDequeue(out Tuple<string, LogLevel> message))
+                if (logFile != null && _messages.TryDequeue(out Tuple<string, LogLevel> message))
                 {
                     WriteLog(message.Item1, message.Item2);
                     continue;

@@ -89,9 +89,9 @@ namespace Sydano.Controls
         
         #region Methods
 
-        public void SetReadMethod(Action<uint> hander)
+        public void SetReadMethod(Action<uint> handler)
         {
-            ReadMethod = hander;
+            ReadMethod = handler;
         }
 
         public void RunReadMethod()
