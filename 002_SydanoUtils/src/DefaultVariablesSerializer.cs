@@ -41,18 +41,18 @@ namespace Sydano.Utils
             }
         }
 
-        public string Serialize(T type)
+        public string Serialize(T value)
         {
             using (var ms = new MemoryStream())
             {
-                _serializer.Serialize(ms, type);
+                _serializer.Serialize(ms, value);
                 // Output may start with the UTF-8 byte order mark as a character, because the
                 // serializer writes a preamble to the stream.
                 return _encoding.GetString(ms.ToArray());
             }
         }
 
-        public string SerializeCompact(T type)
+        public string SerializeCompact(T value)
         {
             using (var ms = new MemoryStream())
             {
@@ -60,7 +60,7 @@ namespace Sydano.Utils
                 // flushed.
                 using (var writer = XmlWriter.Create(ms, _compactSettings))
                 {
-                    _serializer.Serialize(writer, type, _namespaces);
+                    _serializer.Serialize(writer, value, _namespaces);
                 }
                 return _encoding.GetString(ms.ToArray());
             }

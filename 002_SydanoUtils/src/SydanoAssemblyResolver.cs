@@ -23,14 +23,14 @@ namespace Sydano.Utils
             }
         }
 
-        private Assembly LoadAssembly(string s)
+        private Assembly LoadAssembly(string name)
         {
             // A relative directory is resolved under the application base folder, and ".dll" is
             // appended to the simple name.
-            var assemblyPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _directory, s) + ".dll";
+            var assemblyPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _directory, name) + ".dll";
             if (Path.IsPathRooted(_directory))
             {
-                assemblyPath = Path.Combine(_directory, s) + ".dll";
+                assemblyPath = Path.Combine(_directory, name) + ".dll";
             }
             if (!File.Exists(assemblyPath))
             {
@@ -43,8 +43,7 @@ namespace Sydano.Utils
 
             // LoadFrom can throw for a bad file; the exception propagates out of the resolve
             // handler.
-            var assemblyLoadedFrom = Assembly.LoadFrom(assemblyPath);
-            return assemblyLoadedFrom;
+            return Assembly.LoadFrom(assemblyPath);
         }
 
         public Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)

@@ -54,19 +54,19 @@ namespace Sydano.Utils
         /// </summary>
         public bool ConnectedToInternet
         {
-            get => _flag;
+            get => _connectedToInternet;
             private set
             {
                 // PropertyChanged is raised only on a real change, so repeated checks with the
                 // same result stay silent.
-                if (value != _flag)
+                if (value != _connectedToInternet)
                 {
-                    _flag = value;
+                    _connectedToInternet = value;
                     RaisePropertyChanged(nameof(ConnectedToInternet));
                 }
             }
         }
-        private bool _flag;
+        private bool _connectedToInternet;
 
         /// <summary>
         /// Continuously check internet connection in the background thread_isRunning can indicate whether background thread is running

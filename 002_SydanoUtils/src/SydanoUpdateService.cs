@@ -30,7 +30,7 @@ namespace Sydano.Utils
 
         }
 
-        private Tuple<bool?, SydanoUpdateInfoModel> DownloadUpdateInfo(Version s)
+        private Tuple<bool?, SydanoUpdateInfoModel> DownloadUpdateInfo(Version currentVersion)
         {
             string text;
             using (WebClient webClient = new WebClient())
@@ -50,7 +50,7 @@ namespace Sydano.Utils
 
             // True when the published version is newer; e.g. 1.2.10 > 1.2.9, because Version
             // compares numerically.
-            return Tuple.Create((bool?)(Version.Parse(sydanoUpdateInfoModel.ProductVersion) > s), sydanoUpdateInfoModel);
+            return Tuple.Create((bool?)(Version.Parse(sydanoUpdateInfoModel.ProductVersion) > currentVersion), sydanoUpdateInfoModel);
         }
     }
 }

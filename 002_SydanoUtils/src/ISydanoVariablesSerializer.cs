@@ -5,9 +5,9 @@ namespace Sydano.Utils
     /// </summary>
     public interface ISydanoVariablesSerializer<T> where T : class
 	{
-		string Serialize(T type);
+		string Serialize(T value);
 
-		string SerializeCompact(T type);
+		string SerializeCompact(T value);
 
 		T Deserialize(string str);
 	}
