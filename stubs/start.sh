@@ -3,5 +3,5 @@
 set -euo pipefail
 top=$(cd "$(dirname "$0")/.." && pwd)
 dotnet build -v q -nologo "$top/Sydano.slnx"
-cd "$top/004_Sydano/bin/Debug/net48"
+cd "$top/Sydano/bin/Debug/net48"
 "$top/stubs/with-board.sh" mono Sydano.exe

@@ -154,7 +154,7 @@ namespace Sydano.Tests
         [Fact]
         public void FirmwareDownloadRunsTheToolAndClosesOnSuccess()
         {
-            var tool = Path.Combine(Helpers.Top, "004_Sydano/bin/Debug/net48/lib");
+            var tool = Path.Combine(Helpers.Top, "Sydano/bin/Debug/net48/lib");
             CopyFolder(tool, Path.Combine(_window.Board.Folder, "lib"));
             var firmware = Path.Combine(_window.Board.Folder, "app.bin");
             File.WriteAllBytes(firmware, new byte[256]);

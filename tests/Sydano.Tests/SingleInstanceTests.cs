@@ -11,7 +11,7 @@ namespace Sydano.Tests
         public void ASecondCopyIsRefusedWhileTheFirstRuns()
         {
             var folder = Helpers.NewFolder();
-            var bin = Path.Combine(Helpers.Top, "004_Sydano/bin/Debug/net48");
+            var bin = Path.Combine(Helpers.Top, "Sydano/bin/Debug/net48");
             foreach (var file in Directory.GetFiles(bin))
             {
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
